@@ -1022,7 +1022,7 @@ namespace ObviLio
                 {
                     Query = Query + " WHERE " + TimeFilter;
                 }
-                if (Orderby != QuameRix.DBORDER_TYPE.NOORDER)
+                if (Orderby != QuameRix.DBORDER_TYPE.NO_ORDER)
                 {
                     Query = Query + " ORDER BY ";
                     string ColumnName = this.GetColumnName(TableNum, OrderColumn);

@@ -21,6 +21,14 @@ namespace QuameRix
         e_TCP = 0x00000002, // use TCP to send this packet
         e_TCPSHORT = 0x00000004,   // short-lived TCP session. ie close connection straight away. 
         e_OneWay = 0x00000008,   // unit is not to return ack/nak for this packet.
+
+        /// <summary>
+        /// Each flag is 1 shifted left by its DataLinkOptionsOffset value. req_ack with
+        /// longTimeout is 5.
+        /// </summary>
+        req_ack = 1,
+        close = 2,
+        longTimeout = 4,
     }
 
     /// <summary>

@@ -198,18 +198,6 @@ namespace QuameRix
             FP_INVALID = unchecked((uint)-1)
         } // FP_BUTTON;
 
-        [Flags]
-        public enum DataLinkOptions : uint
-        {
-            /// <summary>
-            /// Each flag is 1 shifted left by its DataLinkOptionsOffset value. req_ack with
-            /// longTimeout is 5.
-            /// </summary>
-            req_ack = 1,
-            close = 2,
-            longTimeout = 4,
-        }
-
         /// <summary>
         /// This is the bit position of each of the data link options in the terms of 
         /// options above
