@@ -187,8 +187,8 @@ namespace FootballRegister
                 BelowDBGrid.Y -= Details[Database].Lab.Height + 2;
                 Details[Database].Lab.Font = new Font("Arial", 12.0F, FontStyle.Regular);
                 Details[Database].Lab.Width = 500;
-                // The title is the file name, taken as the part after the last backslash.
-                string[] WhichName = Details[Database].DbName.Split('\\');
+                // The title is the file name, taken as the part after the last directory separator.
+                string[] WhichName = Details[Database].DbName.Split(System.IO.Path.DirectorySeparatorChar);
                 string Title = WhichName[(WhichName.Length -1)];
 
                 Details[Database].Lab.Text = Title;
@@ -267,6 +267,9 @@ namespace FootballRegister
       
                     SelectTeamForm.StartPosition        = FormStartPosition.CenterParent;
                     DialogResult DRes = SelectTeamForm.ShowDialog();
+                    // Disposed here, not left to the finalizer, which under Mono relays out the
+                    // main window off the UI thread and crashes.
+                    SelectTeamForm.Dispose();
 
                     if(DRes == System.Windows.Forms.DialogResult.OK)
                         {
@@ -292,6 +295,7 @@ namespace FootballRegister
       
                     SelectTeamForm.StartPosition        = FormStartPosition.CenterParent;
                     DialogResult DRes = SelectTeamForm.ShowDialog();
+                    SelectTeamForm.Dispose();
 
                     if(DRes == System.Windows.Forms.DialogResult.OK)
                         {
@@ -420,7 +424,8 @@ namespace FootballRegister
             int RowHead = TotalAgeGroups;
 
             String[] RowHeader = new String[RowHead];
-            int Width = DGrid.Width/RowHead;;
+            // A database with no age groups yet has no columns, and shows an empty grid.
+            int Width = DGrid.Width/Math.Max(RowHead, 1);
             
             DGrid.ColumnCount = RowHead;
             int Cell = 0;
@@ -441,7 +446,10 @@ namespace FootballRegister
                 }
             // Column widths use integer division. The last column fills whatever remains. Example:
             // 1186 / 7 = 169 with 3 pixels spare.
-            DGrid.Columns[RowHead-1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            if(RowHead > 0)
+                {
+                DGrid.Columns[RowHead-1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                }
             DGrid.ScrollBars = ScrollBars.Vertical;
             DGrid.RowHeadersVisible = false;
             //
@@ -452,7 +460,7 @@ namespace FootballRegister
             Details[WhichDB].ColumnToAge.Clear();
             Details[WhichDB].ColumnToGroup.Clear();
 
-            if(MaxNumGroups == 0)
+            if(MaxNumGroups == 0 && RowHead > 0)
                 {
                 MaxNumGroups = 1;
                 }
@@ -505,7 +513,7 @@ namespace FootballRegister
                 AddedRow = true;
                 }
 
-            if(!AddedRow)
+            if(!AddedRow && RowHead > 0)
                 {
                 //Add one empty row just so it looks nice
                 for(int Entry = 0 ; Entry < RowHead ; Entry++)

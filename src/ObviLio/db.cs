@@ -512,10 +512,11 @@ namespace ObviLio
             TalvoLix.DBOPEN_STATUS status = TalvoLix.DBOPEN_STATUS.UNKNOWN;
             TalvoLix.DBOPEN_STATUS oPEN_STATUS2 = TalvoLix.DBOPEN_STATUS.UNKNOWN;
             TalvoLix.DBOPEN_STATUS finalstatus = TalvoLix.DBOPEN_STATUS.UNKNOWN;
-            // Splits on backslashes only. "C:\data\t.s3db" gives DBSubdir "C:\data\" and file name
-            // "t.s3db". With no backslash, DBSubdir is empty and the file is opened relative to
-            // the working directory.
-            string[] split = FileName.Split(new char[] { '\\' });
+            // Splits on the platform's directory separator. "C:\data\t.s3db" gives DBSubdir
+            // "C:\data\" and file name "t.s3db" on Windows, "/tmp/t.s3db" gives "/tmp/" elsewhere.
+            // With no separator, DBSubdir is empty and the file is opened relative to the working
+            // directory.
+            string[] split = FileName.Split(new char[] { Path.DirectorySeparatorChar });
             int n = split.Length;
             this.DatabaseFileName = split[n - 1];
             this.DBSubdir = "";
@@ -523,7 +524,7 @@ namespace ObviLio
             {
                 for (int loop = 0; loop <= (n - 2); loop++)
                 {
-                    this.DBSubdir = this.DBSubdir + split[loop] + @"\";
+                    this.DBSubdir = this.DBSubdir + split[loop] + Path.DirectorySeparatorChar;
                 }
             }
             this.DBAccess.Attempts++;
