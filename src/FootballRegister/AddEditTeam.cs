@@ -287,8 +287,9 @@ namespace FootballRegister
             
             MailtoLink += Dear;
             // This only opens the default mail client with the prepared message; the program
-            // itself sends nothing.
-            System.Diagnostics.Process.Start(MailtoLink);
+            // itself sends nothing. Mono cannot shell-open a link, so elsewhere xdg-open gets it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix) System.Diagnostics.Process.Start("xdg-open", "\"" + MailtoLink + "\"");
+            else System.Diagnostics.Process.Start(MailtoLink);
             StatusComboBox.SelectedIndex = (int)ThisTeam.MessageState;
             // These email changes reach storage only when Update saves the team.
             ThisTeam.DayEmailed = Form1.TodayAsDayOffset;

@@ -846,8 +846,10 @@ namespace FootballRegister
             if(FileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                 bmp.Save(FileDialog.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
-                // Opens the saved image with the default viewer.
-                Process.Start(FileDialog.FileName);
+                // Opens the saved image with the default viewer. Mono cannot shell-open a file, so
+                // elsewhere xdg-open gets it.
+                if(Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + FileDialog.FileName + "\"");
+                else Process.Start(FileDialog.FileName);
                 }
             }
 
