@@ -987,7 +987,7 @@ namespace FootballRegister
 
         public static void ActuallySendResultNotificationSlaves(DELAYED_NOTIFICATION Notify)
             {
-            string SendIpAddress = "255.255.255.255";
+            string SendIpAddress = System.Configuration.ConfigurationManager.AppSettings["NotifyAddress"];
             int WhichPort = TxPort;
             
             SendPacket(CONSTANTS.NOTIFY_RESULT_UPDATE, SendIpAddress, WhichPort, Notify.Age, Notify.Group, Notify.ResultType, Notify.MatchIndex, Notify.HomeScore, Notify.AwayScore);
