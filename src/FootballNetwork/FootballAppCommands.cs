@@ -171,7 +171,5 @@ namespace FootballNetwork
         public int MatchIndex;
         public int HomeScore;
         public int AwayScore;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
-        public int[] Reserved;
     }
 }
