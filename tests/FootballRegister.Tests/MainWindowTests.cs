@@ -12,7 +12,7 @@ namespace FootballRegister.Tests
 {
     public class MainWindowTests
     {
-        public static void AddTeam(int db, int age, int group, string name, int paid = 0, int arrived = 0, string manager = "Manager",
+        internal static void AddTeam(int db, int age, int group, string name, int paid = 0, int arrived = 0, string manager = "Manager",
             Form1.MESSAGE_STATE state = Form1.MESSAGE_STATE.RECEIVED_ENTRY, int dayEmailed = -1, int emails = 0)
         {
             int dbnum = Form1.Details[db].AgeGroups.Count > age ? Form1.Details[db].AgeGroups[age].DBNum : age;
@@ -41,8 +41,16 @@ namespace FootballRegister.Tests
         {
             using (var window = new MainWindow())
             {
-                int first = window.Open("north.s3db", Template.Path3Ages);
-                int second = window.Open("south.s3db", Template.Path3Ages);
+                string[] files = { Path.Combine(window.Folder, "north.s3db"), Path.Combine(window.Folder, "south.s3db") };
+                foreach (string file in files) File.Copy(Template.Path3Ages, file);
+                using (Dialogs.Answer(Step.Titled("Choose Database to Open", f =>
+                {
+                    Dialogs.All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = "\"" + string.Join("\" \"", files) + "\"";
+                    Step.Button(f, "Open").PerformClick();
+                })))
+                    window.Call("DBBut_Click", window.Form, EventArgs.Empty);
+                Assert.Empty(Application.OpenForms.OfType<Football.LoadingDBForm>());
+                int first = 0, second = 1;
                 AddTeam(first, 0, 0, "Ajax", dayEmailed: Form1.TodayAsDayOffset - 5, emails: 2);
                 AddTeam(first, 0, 0, "Bees", paid: 1);
                 AddTeam(second, 1, 3, "Cats", paid: 1, arrived: 1);
