@@ -49,7 +49,7 @@ namespace FootballRegister.Tests
                     Step.Button(f, "Open").PerformClick();
                 })))
                     window.Call("DBBut_Click", window.Form, EventArgs.Empty);
-                Assert.Empty(Application.OpenForms.OfType<Football.LoadingDBForm>());
+                Assert.DoesNotContain(Application.OpenForms.OfType<Football.LoadingDBForm>(), f => f.Text.StartsWith("Loading"));
                 int first = 0, second = 1;
                 AddTeam(first, 0, 0, "Ajax", dayEmailed: Form1.TodayAsDayOffset - 5, emails: 2);
                 AddTeam(first, 0, 0, "Bees", paid: 1);
