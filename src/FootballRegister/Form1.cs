@@ -466,8 +466,8 @@ namespace FootballRegister
                 }
 
             // MaxNumGroups holds the largest team count of any group, not a group count, so it
-            // sets the row count. It is forced to at least 1 so this loop always runs once,
-            // because ColumnToAge and ColumnToGroup are filled only when Entry is 0. Both click
+            // sets the row count. Where there are columns it is forced to at least 1 so this loop
+            // runs once, because ColumnToAge and ColumnToGroup are filled only when Entry is 0. Both click
             // and formatting handlers index those lists by column.
             for(int Entry = 0; Entry < MaxNumGroups; Entry++)
                 {
