@@ -171,5 +171,7 @@ namespace FootballNetwork
         public int MatchIndex;
         public int HomeScore;
         public int AwayScore;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+        public int[] Reserved;
     }
 }

@@ -49,7 +49,7 @@ namespace FootballRegister.Tests
                 byte[] packet = Receive(window, listener, 3000);
                 Assert.True(DateTime.Now - saved >= TimeSpan.FromMilliseconds(2000));
                 Assert.Equal(36, packet.Length);
-                Assert.Equal(new[] { (int)CONSTANTS.FOOTBALL_MARKER_HEADER, (int)CONSTANTS.NOTIFY_RESULT_UPDATE, 1, 1, 0, (int)RESULT_TYPE.LEAGUE, 0, 0, 0 }, Ints(packet));
+                Assert.Equal(new[] { 2, 1, 1, 1, 0, 2, 0, 0, 0 }, Ints(packet));
 
                 while (Form1.SlaveReply != Form1.SLAVE_REPLY.NOT_WAITING) window.Pump(50);
                 Assert.False(wait.Visible);
