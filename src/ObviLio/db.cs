@@ -893,6 +893,7 @@ namespace ObviLio
             }
             catch (SystemException e)
             {
+                this.DBConn.Close();
                 this.DBerror("DB Error" + e.ToString(), -1);
                 ok = false;
             }
@@ -968,6 +969,7 @@ namespace ObviLio
             }
             catch (SystemException e)
             {
+                this.DBConn.Close();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }
@@ -1128,6 +1130,7 @@ namespace ObviLio
             }
             catch (SystemException e)
             {
+                this.DBConn.Close();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }
@@ -1149,6 +1152,7 @@ namespace ObviLio
             }
             catch (SystemException e)
             {
+                this.DBConn.Close();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }

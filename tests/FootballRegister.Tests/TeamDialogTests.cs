@@ -169,21 +169,32 @@ namespace FootballRegister.Tests
         }
 
         [Fact]
-        public void AFailedSaveShowsTheErrorAndKeepsTheDialogOpen()
+        public void AFailedSaveShowsTheErrorAndKeepsTheDialogOpenForTheCorrection()
         {
             using (var window = new MainWindow())
             {
                 int db = window.Open("club.s3db", Template.Path3Ages);
-                Template.Sql(Path.Combine(window.Folder, "club.s3db"), "DROP TABLE teams_0_1");
+                string file = Path.Combine(window.Folder, "club.s3db");
+                Template.Sql(file, "ALTER TABLE teams_0_1 RENAME TO teams_away");
                 bool stillOpen = false;
                 Dialogs.Seen.Clear();
                 window.Click(db, 1, 0,
-                    Step.Titled(Dialog, f => Step.Button(f, "Update").PerformClick()),
+                    Step.Titled(Dialog, f => { In<TextBox>(f, "TeamTextBox").Text = "Retried"; Step.Button(f, "Update").PerformClick(); }),
                     Step.Press("Team due Email", "No"),
                     Step.Press("Error Updating", "OK"),
-                    Step.Titled(Dialog, f => { stillOpen = f.Visible; Step.Button(f, "Cancel").PerformClick(); }));
-                Assert.Contains("Error Updating", Dialogs.Seen);
+                    Step.Titled(Dialog, f =>
+                    {
+                        stillOpen = f.Visible;
+                        Template.Sql(file, "ALTER TABLE teams_away RENAME TO teams_0_1");
+                        Step.Button(f, "Update").PerformClick();
+                    }),
+                    Step.Press("Team due Email", "No"),
+                    // Only reached if the retry fails too, so the test ends rather than waits.
+                    Step.Press("Error Updating", "OK"),
+                    Step.Titled(Dialog, f => Step.Button(f, "Cancel").PerformClick()));
+                Assert.Equal(1, Dialogs.Seen.Count(t => t.StartsWith("Error Updating")));
                 Assert.True(stillOpen);
+                Assert.NotNull(Row(window, "teams_0_1", "Retried"));
             }
         }
 
