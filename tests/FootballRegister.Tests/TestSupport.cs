@@ -72,11 +72,8 @@ namespace FootballRegister.Tests
         public static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, All).Invoke(target, args);
 
-        public static object CallStatic(Type type, string method, params object[] args) =>
-            type.GetMethod(method, All).Invoke(null, args);
-
         public static object Field(object target, string name) =>
-            (target as Type ?? target.GetType()).GetField(name, All).GetValue(target is Type ? null : target);
+            target.GetType().GetField(name, All).GetValue(target);
     }
 
     /// <summary>One modal window to wait for, by its title, and what to do in it.</summary>
