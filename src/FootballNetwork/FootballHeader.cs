@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace FootballNetwork
+namespace FootballNetwork.Header
     {
     /// <summary>
     /// Sent as ints. The marker value must sit at the same position on every machine, or packets

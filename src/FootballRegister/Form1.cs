@@ -12,7 +12,7 @@ using System.Drawing;
 
 using ObviLio;
 
-using FootballNetwork;
+using FootballNetwork.Header;
 using Football;
 
 using System.Drawing.Imaging;

@@ -4,7 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Football;
-using FootballNetwork;
+using FootballNetwork.Header;
 using Xunit;
 
 namespace FootballRegister.Tests
