@@ -84,7 +84,7 @@ namespace QuameRix
     public enum CAMUNIT_TYPE : byte
     {
         Num = 0x3F,
-        Reserved = 0xB0,
+        Reserved = 0xC0,
     }
 
     public enum CAMUNIT_TYPE_OFFSET
