@@ -676,6 +676,7 @@ namespace ObviLio
                 S = S + Convert.ToString(Value);
             }
             string x = "DB Error:" + S + " Attempt " + Convert.ToString(this.DBAccess.Attempts);
+            Console.Write("\n" + x);
         }
 
         public bool CloseConnectionToDataBase()
@@ -970,6 +971,7 @@ namespace ObviLio
             catch (SystemException e)
             {
                 this.DBConn.Close();
+                command.Dispose();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }
@@ -1082,6 +1084,7 @@ namespace ObviLio
                         }
                         ReturnList.Add(newlistentry);
                     }
+                    rdr.Close();
                 }
                 catch (SystemException e)
                 {
@@ -1089,6 +1092,7 @@ namespace ObviLio
                     this.DBerror(Query + e.ToString(), -1);
                 }
                 this.DBConn.Close();
+                command.Dispose();
                 if (readOK)
                 {
                     break;
@@ -1131,9 +1135,11 @@ namespace ObviLio
             catch (SystemException e)
             {
                 this.DBConn.Close();
+                command.Dispose();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }
+            command.Dispose();
             return true;
         }
 
@@ -1153,9 +1159,11 @@ namespace ObviLio
             catch (SystemException e)
             {
                 this.DBConn.Close();
+                command.Dispose();
                 this.DBerror(Query + e.ToString(), -1);
                 return false;
             }
+            command.Dispose();
             return true;
         }
 

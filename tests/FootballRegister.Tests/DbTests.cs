@@ -76,6 +76,30 @@ namespace FootballRegister.Tests
         }
 
         [Fact]
+        public void AFailedInsertOrDeleteLeavesTheNextWriteWorking()
+        {
+            db database = OpenCopy("failed.s3db");
+            string file = Path.Combine(Folder, "failed.s3db");
+            Func<Func<bool>, bool> withTableAway = write =>
+            {
+                Template.Sql(file, "ALTER TABLE teams_0_0 RENAME TO away");
+                bool ok = write();
+                Template.Sql(file, "ALTER TABLE away RENAME TO teams_0_0");
+                return ok;
+            };
+            Assert.False(withTableAway(() => database.InsertIntoDatabase(Teams, Entries(2, "Ayr"))));
+            Assert.True(database.InsertIntoDatabase(Teams, Entries(2, "Bute")));
+            Assert.True(database.InsertIntoDatabase(Teams, Entries(2, "Carr")));
+            string id = database.ReadDatabaseReturnList(Teams, "", 0, 0, QuameRix.DBORDER_TYPE.NO_ORDER, 0, 0)[0][0].ValueString;
+
+            Assert.False(withTableAway(() => database.DeleteDBSingleEntry(Teams, id)));
+            Assert.True(database.DeleteDBSingleEntry(Teams, id));
+            Assert.False(withTableAway(() => database.DeleteDBEntries(Teams, "WHERE name = 'Carr'")));
+            Assert.True(database.DeleteDBEntries(Teams, "WHERE name = 'Carr'"));
+            Assert.Empty(database.ReadDatabaseReturnList(Teams, "", 0, 0, QuameRix.DBORDER_TYPE.NO_ORDER, 0, 0));
+        }
+
+        [Fact]
         public void QueryFragmentsJoinTermsWithTheirComparisons()
         {
             var database = new db();
