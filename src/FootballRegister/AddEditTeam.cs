@@ -192,6 +192,8 @@ namespace FootballRegister
                 ret = Form1.RemoveTeamFromGroupDB(ThisDB, WhichTable, ThisTeam.DBId);
                 if (ret == false)
                 {
+                    MessageBox.Show("Error Updating Entry - the team was added to the new group " +
+                        "but not removed from this one", "Error Updating", MessageBoxButtons.OK);
                     this.DialogResult = DialogResult.OK;
                 }
                 else
@@ -210,12 +212,14 @@ namespace FootballRegister
             String MailToAddress = ThisTeam.Email;
             MailtoLink += MailToAddress;
             String Name = ThisTeam.ManagerName;
-            String TeamName = ThisTeam.Name;
+            // Names are percent-encoded, so an '&', '#' or '%' in them cannot end or corrupt the
+            // body.
+            String TeamName = Uri.EscapeDataString(ThisTeam.Name);
             // Only the first word of the manager's name is used. An empty name still yields one
             // element and gives "Dear ,".
             String[] NameParts = Name.Split(' ');
             // %0D%0A is a percent-encoded CR LF, which a mailto body needs for line breaks.
-            String Dear = "Dear " + NameParts[0] + ",%0D%0A";
+            String Dear = "Dear " + Uri.EscapeDataString(NameParts[0]) + ",%0D%0A";
             switch (ThisTeam.MessageState)
             {
                 case Form1.MESSAGE_STATE.RECEIVED_ENTRY:

@@ -93,8 +93,8 @@ namespace FootballRegister
             Detail NewDB = new Detail();
 
             NewDB.DbName = Name;
-            // The entry is added before connecting, so it stays in Details, and gets a grid,
-            // whatever status the open returns.
+            // The entry is added before connecting. It gets a grid unless the open, create or
+            // upgrade fails, when it is taken out again so no query runs against that file.
             Details.Add(NewDB);
             int NumDB = Details.Count()-1;
             switch(Details[NumDB].Database.ConnectDBUpgradeAndLoad("FootballDB", Name, LocalDB))
@@ -107,16 +107,22 @@ namespace FootballRegister
                     break;
                 case(TalvoLix.DBOPEN_STATUS.DB_UPGRADE_ERROR):
                     //Error
-                    break;
+                    Details.RemoveAt(NumDB);
+                    MessageBox.Show("Error Upgrading Database " + Name, "Database Error", MessageBoxButtons.OK);
+                    return;
                 case(TalvoLix.DBOPEN_STATUS.DB_OPENED_OK):
                     //Opened Okay
                     break;
                 case(TalvoLix.DBOPEN_STATUS.DB_CREATE_ERROR):
                     //Error
-                    break;
+                    Details.RemoveAt(NumDB);
+                    MessageBox.Show("Error Creating Database " + Name, "Database Error", MessageBoxButtons.OK);
+                    return;
                 case(TalvoLix.DBOPEN_STATUS.DB_OPEN_ERROR):
                     //Error
-                    break;
+                    Details.RemoveAt(NumDB);
+                    MessageBox.Show("Error Opening Database " + Name, "Database Error", MessageBoxButtons.OK);
+                    return;
                 default:
                     break;
                 }
@@ -834,6 +840,7 @@ namespace FootballRegister
             Graphics gfxScreenshot = Graphics.FromImage(bmp);
             // Only the primary screen is captured.
             gfxScreenshot.CopyFromScreen(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Y, 0, 0, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Size, System.Drawing.CopyPixelOperation.SourceCopy);
+            gfxScreenshot.Dispose();
 
             // Save the bitmap to disk
             SaveFileDialog FileDialog = new SaveFileDialog();
@@ -851,6 +858,7 @@ namespace FootballRegister
                 if(Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", "\"" + FileDialog.FileName + "\"");
                 else Process.Start(FileDialog.FileName);
                 }
+            bmp.Dispose();
             }
 
         private void label1_Click(object sender, EventArgs e)

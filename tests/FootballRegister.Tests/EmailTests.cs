@@ -25,8 +25,11 @@ namespace FootballRegister.Tests
         static object[] Saved(MainWindow window, string team) =>
             Template.Sql(Path.Combine(window.Folder, "club.s3db"), "SELECT messagestate, dayprompted, numprompts FROM teams_2_0 WHERE name = '" + team + "'").Single();
 
-        static string LinkFor(string team) =>
-            Handed.WaitFor("Team Name = " + team + "%").Split('\n').Single(l => l.Contains("Team Name = " + team + "%"));
+        static string LinkFor(string team)
+        {
+            string name = "Team Name = " + System.Uri.EscapeDataString(team) + "%";
+            return Handed.WaitFor(name).Split('\n').Single(l => l.Contains(name));
+        }
 
         [Fact]
         public void EachMessageStateComposesItsLinkAndAdvances()
