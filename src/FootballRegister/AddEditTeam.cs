@@ -85,14 +85,15 @@ namespace FootballRegister
         private void InitialiseStatusCombo()
         {
             // Item i holds state i, so combo index and MESSAGE_STATE value are interchangeable.
-            // This assumes the states are exactly 0 to 5.
-            for (int i = 0; i < 6; i++)
+            // This assumes the states run from 0 without gaps up to NUM_STATES.
+            for (int i = 0; i < (int)Form1.MESSAGE_STATE.NUM_STATES; i++)
             {
                 Form1.MESSAGE_STATE MS = (Form1.MESSAGE_STATE)i;
                 String StateAsString = MS.ToString();
                 StatusComboBox.Items.Add(new Item(StateAsString, i));
             }
-            // A MessageState outside 0 to 5 makes this throw ArgumentOutOfRangeException.
+            // A MessageState outside 0 to NUM_STATES - 1 makes this throw
+            // ArgumentOutOfRangeException.
             StatusComboBox.SelectedIndex = (int)ThisTeam.MessageState;
         }
 
@@ -167,14 +168,14 @@ namespace FootballRegister
             // The group index comes from the button name, e.g. "move_2" gives 2, which is "Move to
             // Group 3". A name without a number after '_' leaves -1 and nothing happens.
             string[] Words = ((System.Windows.Forms.Button)sender).Name.Split('_');
-            int Gpoup = -1;
-            try { Gpoup = System.Convert.ToInt32(Words[1]); }
+            int Group = -1;
+            try { Group = System.Convert.ToInt32(Words[1]); }
             catch { }
-            if (Gpoup == -1) return;
+            if (Group == -1) return;
             if (MessageBox.Show("Are you Sure you want to Move Team?", "Move Team",
               MessageBoxButtons.YesNo) != DialogResult.Yes) return;
             
-            int WhichTables = Form1.TeamsTableNum(Form1.Details[ThisDB].AgeGroups[ThisAge].DBNum, Gpoup);
+            int WhichTables = Form1.TeamsTableNum(Form1.Details[ThisDB].AgeGroups[ThisAge].DBNum, Group);
             int Paid = 0;
             int Arrived = 0;
             if (PaidCheckBox.Checked) Paid = 1;
@@ -325,9 +326,9 @@ namespace FootballRegister
                     (ThisTeam.MessageState == Form1.MESSAGE_STATE.ENTRY_EXPIRED))
                 {   ThisTeam.MessageState = Form1.MESSAGE_STATE.PAYMENT_RECEIVED;
                     // Setting SelectedIndex raises StatusComboBox_SelectedIndexChanged, which
-                    // writes MessageState back from the index. So 3 must equal the numeric value
-                    // of PAYMENT_RECEIVED, or the state just set gets overwritten.
-                    StatusComboBox.SelectedIndex = (int)3; // bodge
+                    // writes MessageState back from the index, so the index must be the numeric
+                    // value of PAYMENT_RECEIVED, or the state just set gets overwritten.
+                    StatusComboBox.SelectedIndex = (int)Form1.MESSAGE_STATE.PAYMENT_RECEIVED; // bodge
                 }
             }
         }
