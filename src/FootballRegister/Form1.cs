@@ -59,8 +59,6 @@ namespace FootballRegister
 
         private void DBBut_Click(object sender, EventArgs e)
             {
-            string FileNameIn = "";
-      
             OpenFileDialog FileDialog = new OpenFileDialog();
 
             FileDialog.Filter = "s3db files (*.s3db)|*.s3db|All files (*.*)|*.*";
@@ -77,11 +75,9 @@ namespace FootballRegister
 
                 foreach(string FileName in FileDialog.FileNames)
                     {
-                    FileNameIn = FileName;
-
                     // Each selected file gets its own Details entry and grid. CheckFileExists is
                     // false, so a typed new name becomes a new database.
-                    OpenDatabase(FileNameIn, true);
+                    OpenDatabase(FileName, true);
                     }
                 LoadForm.Close();
                 }
@@ -141,14 +137,14 @@ namespace FootballRegister
             // Each age has four consecutive table slots, offset by 2 because table 1 holds the
             // age-group list. Example: Age 1, Group 2 gives 1*4 + 2 + 2 = 8. Group must stay
             // within 0..3, or it lands in the next age's tables.
-            int DBIndex = (Age * 4) + Group;
+            int DBIndex = (Age * (int) TalvoLix.NUM_TABLES.MAX_GROUPS_PER_AGE) + Group;
 
-            return (2 + DBIndex);
+            return ((int) TalvoLix.DBTABNUM.TEAMS_START + DBIndex);
             }
 
         List<List<TalvoLix.DBListEntry>> GetAgeGroups(int WhichDB)
             {
-            return (GenericDBQuery(WhichDB, 1, ""));
+            return (GenericDBQuery(WhichDB, (int) TalvoLix.DBTABNUM.AGE_GROUPS, ""));
             }
 
         //*********************************
@@ -231,7 +227,6 @@ namespace FootballRegister
                 {
                 return;
                 }
-            DataGridView DGrid = new DataGridView();
             string DrawingName = ((DataGridView)sender).Name;
             int DrawIndex = -1;
 
@@ -264,12 +259,12 @@ namespace FootballRegister
                 if(EntryToEdit >= Details[DrawIndex].AgeGroups[Age].Groups[Group].Teams.Count())
                     {
                     System.Console.Write("Add Team");
-                    TEAM NewName = new TEAM();
+                    TEAM Team = new TEAM();
                     // A new team starts with today as both its entry and emailed day, so it shows
                     // 0 days waiting.
-                    NewName.DayEntryRX = TodayAsDayOffset;
-                    NewName.DayEmailed = TodayAsDayOffset;
-                    AddEditTeam SelectTeamForm = new AddEditTeam(NewName, DrawIndex, Age, Group, false);
+                    Team.DayEntryRX = TodayAsDayOffset;
+                    Team.DayEmailed = TodayAsDayOffset;
+                    AddEditTeam SelectTeamForm = new AddEditTeam(Team, DrawIndex, Age, Group, false);
       
                     SelectTeamForm.StartPosition        = FormStartPosition.CenterParent;
                     DialogResult DRes = SelectTeamForm.ShowDialog();
@@ -288,16 +283,16 @@ namespace FootballRegister
                 else // edit an existing one
                     {
                     System.Console.Write("Edit Team");
-                    TEAM NewName = Details[DrawIndex].AgeGroups[Age].Groups[Group].Teams[EntryToEdit];
+                    TEAM Team = Details[DrawIndex].AgeGroups[Age].Groups[Group].Teams[EntryToEdit];
                     bool Checkin = false;
 
                     // Check-in is offered only to paid, not-yet-arrived teams whose manager name
                     // has been changed from the "Manager" placeholder and is not empty.
-                    if(CheckInBox.Checked && NewName.Paid != 0 && NewName.Arrived == 0 && NewName.ManagerName != "Manager" && NewName.ManagerName != "")
+                    if(CheckInBox.Checked && Team.Paid != 0 && Team.Arrived == 0 && Team.ManagerName != "Manager" && Team.ManagerName != "")
                         {
                         Checkin = true;
                         }
-                    AddEditTeam SelectTeamForm = new AddEditTeam(NewName, DrawIndex, Age, Group, Checkin);
+                    AddEditTeam SelectTeamForm = new AddEditTeam(Team, DrawIndex, Age, Group, Checkin);
       
                     SelectTeamForm.StartPosition        = FormStartPosition.CenterParent;
                     DialogResult DRes = SelectTeamForm.ShowDialog();
@@ -315,25 +310,25 @@ namespace FootballRegister
         void ShowDataInGrid(int WhichDB)
             {
             int TotalAgeGroups = 0;
-            int MaxNumGroups = 0;
+            int MaxNumTeams = 0;
 
             // Rebuilt from scratch on every call. Team objects held elsewhere are not updated.
             Details[WhichDB].AgeGroups.Clear();
 
              // First Get Number of entries in DB
             //
-            List<List<TalvoLix.DBListEntry>> WIndex = GetAgeGroups(WhichDB);
+            List<List<TalvoLix.DBListEntry>> AgeGroupRows = GetAgeGroups(WhichDB);
                    
             //For each one add to the AgeGroups List
-            foreach(List<TalvoLix.DBListEntry> LineEntry in WIndex)
+            foreach(List<TalvoLix.DBListEntry> LineEntry in AgeGroupRows)
                 {
                 // Age-group rows: column 1 is the team-table base, 2 is the group count and 3 is
                 // the name.
-                int NumGroups = System.Convert.ToInt32(LineEntry[2].ValueString);
-                string Name = LineEntry[3].ValueString;
-                int DBNum = System.Convert.ToInt32(LineEntry[1].ValueString);
+                int NumGroups = System.Convert.ToInt32(LineEntry[(int) TalvoLix.AGEGROUPS_DBID.NUM_GROUPS].ValueString);
+                string Name = LineEntry[(int) TalvoLix.AGEGROUPS_DBID.NAME].ValueString;
+                int DBNum = System.Convert.ToInt32(LineEntry[(int) TalvoLix.AGEGROUPS_DBID.DBNUM].ValueString);
 
-                FootballRegister.Form1.AGE_GROUP NewGroup = new FootballRegister.Form1.AGE_GROUP();
+                AGE_GROUP NewGroup = new AGE_GROUP();
 
                 NewGroup.Name       = Name;
                 NewGroup.NumGroups  = NumGroups;
@@ -342,7 +337,7 @@ namespace FootballRegister
                 // and then add number of groups to a list within that
                 for(int Entry = 0 ; Entry < NumGroups; Entry++)
                     {
-                    FootballRegister.Form1.GROUP NewSingleGroup = new FootballRegister.Form1.GROUP();
+                    GROUP NewSingleGroup = new GROUP();
                     NewGroup.Groups.Add(NewSingleGroup);
                     }
                 Details[WhichDB].AgeGroups.Add(NewGroup);
@@ -364,33 +359,33 @@ namespace FootballRegister
                     // list, so age rows may be stored in any order.
                     int WhichTeamTable = TeamsTableNum(Details[WhichDB].AgeGroups[Age].DBNum, Group);
                     //
-                    List<List<TalvoLix.DBListEntry>> TeamIndex = GenericDBQuery(WhichDB, WhichTeamTable, "");
+                    List<List<TalvoLix.DBListEntry>> TeamRows = GenericDBQuery(WhichDB, WhichTeamTable, "");
 
-                    if(TeamIndex.Count() > MaxNumGroups)
+                    if(TeamRows.Count() > MaxNumTeams)
                         {
-                        MaxNumGroups = TeamIndex.Count();
+                        MaxNumTeams = TeamRows.Count();
                         }
 
-                    foreach(List<TalvoLix.DBListEntry> LineEntry in TeamIndex)
+                    foreach(List<TalvoLix.DBListEntry> LineEntry in TeamRows)
                         {
                         // These column indexes must match the ColID values written in
                         // UpdateTeamDetails. Column 3 is written from Confirmed and read back as
                         // Arrived. Column 15 is written as NumPrompts and read back as the email
                         // count.
-                        string Name             = LineEntry[2].ValueString;// 1 is order
-                        int Id                  = System.Convert.ToInt32(LineEntry[0].ValueString);
-                        int PlayerNum           = System.Convert.ToInt32(LineEntry[5].ValueString); 
-                        int Paid                = System.Convert.ToInt32(LineEntry[4].ValueString);
-                        int Arrived             = System.Convert.ToInt32(LineEntry[3].ValueString);
-                        string ManagerName      = LineEntry[7].ValueString;
-                        string Mobile           = LineEntry[8].ValueString;
-                        string Email            = LineEntry[9].ValueString;
-                        string Address          = LineEntry[10].ValueString;
-                        string FANumber         = LineEntry[11].ValueString;
-                        int MessageState        = System.Convert.ToInt32(LineEntry[12].ValueString);
-                        int DayEntryRX          = System.Convert.ToInt32(LineEntry[13].ValueString);
-                        int DayEmailed          = System.Convert.ToInt32(LineEntry[14].ValueString);
-                        int NumDays             = System.Convert.ToInt32(LineEntry[15].ValueString);
+                        string Name             = LineEntry[(int) TalvoLix.TEAMS_DBID.NAME].ValueString;// 1 is order
+                        int Id                  = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.ID].ValueString);
+                        int Position            = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.POSITION].ValueString); 
+                        int Paid                = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.PAID].ValueString);
+                        int Arrived             = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.CONFIRMED].ValueString);
+                        string ManagerName      = LineEntry[(int) TalvoLix.TEAMS_DBID.MANAGER_NAME].ValueString;
+                        string Mobile           = LineEntry[(int) TalvoLix.TEAMS_DBID.MOBILE].ValueString;
+                        string Email            = LineEntry[(int) TalvoLix.TEAMS_DBID.EMAIL].ValueString;
+                        string Address          = LineEntry[(int) TalvoLix.TEAMS_DBID.ADDRESS].ValueString;
+                        string FANumber         = LineEntry[(int) TalvoLix.TEAMS_DBID.FANUMBER].ValueString;
+                        int MessageState        = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.MESSAGE_STATUS].ValueString);
+                        int DayEntryRX          = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.DAY_ENTRY_RX].ValueString);
+                        int DayEmailed          = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.DAY_PROMPTED].ValueString);
+                        int NumEmails           = System.Convert.ToInt32(LineEntry[(int) TalvoLix.TEAMS_DBID.NUM_PROMPTS].ValueString);
                     
 
                         TEAM NewTeam        = new TEAM();
@@ -406,7 +401,7 @@ namespace FootballRegister
                         NewTeam.MessageState= (MESSAGE_STATE) MessageState;
                         NewTeam.DayEntryRX  = DayEntryRX;
                         NewTeam.DayEmailed  = DayEmailed;
-                        NewTeam.NumEmails   = NumDays;
+                        NewTeam.NumEmails   = NumEmails;
 
                         Details[WhichDB].AgeGroups[Age].Groups[Group].Teams.Add(NewTeam);
                         Details[WhichDB].TeamNumbers.Entered++;
@@ -427,13 +422,13 @@ namespace FootballRegister
             DataGridView DGrid = Details[WhichDB].DGrid;
             DGrid.Rows.Clear();
 
-            int RowHead = TotalAgeGroups;
+            int NumColumns = TotalAgeGroups;
 
-            String[] RowHeader = new String[RowHead];
+            String[] RowValues = new String[NumColumns];
             // A database with no age groups yet has no columns, and shows an empty grid.
-            int Width = DGrid.Width/Math.Max(RowHead, 1);
+            int Width = DGrid.Width/Math.Max(NumColumns, 1);
             
-            DGrid.ColumnCount = RowHead;
+            DGrid.ColumnCount = NumColumns;
             int Cell = 0;
             //Set the headers
             for(int Age = 0; Age < Details[WhichDB].AgeGroups.Count() ; Age++)
@@ -445,16 +440,16 @@ namespace FootballRegister
                     }
                 }
 
-            for(int Cell1 = 0; Cell1 < RowHead ; Cell1++)
+            for(int Column = 0; Column < NumColumns ; Column++)
                 {
-                DGrid.Columns[Cell1].Width = Width;
-                DGrid.Columns[Cell1].SortMode = DataGridViewColumnSortMode.NotSortable;
+                DGrid.Columns[Column].Width = Width;
+                DGrid.Columns[Column].SortMode = DataGridViewColumnSortMode.NotSortable;
                 }
             // Column widths use integer division. The last column fills whatever remains. Example:
             // 1186 / 7 = 169 with 3 pixels spare.
-            if(RowHead > 0)
+            if(NumColumns > 0)
                 {
-                DGrid.Columns[RowHead-1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                DGrid.Columns[NumColumns-1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 }
             DGrid.ScrollBars = ScrollBars.Vertical;
             DGrid.RowHeadersVisible = false;
@@ -466,16 +461,16 @@ namespace FootballRegister
             Details[WhichDB].ColumnToAge.Clear();
             Details[WhichDB].ColumnToGroup.Clear();
 
-            if(MaxNumGroups == 0 && RowHead > 0)
+            if(MaxNumTeams == 0 && NumColumns > 0)
                 {
-                MaxNumGroups = 1;
+                MaxNumTeams = 1;
                 }
 
-            // MaxNumGroups holds the largest team count of any group, not a group count, so it
-            // sets the row count. Where there are columns it is forced to at least 1 so this loop
-            // runs once, because ColumnToAge and ColumnToGroup are filled only when Entry is 0. Both click
-            // and formatting handlers index those lists by column.
-            for(int Entry = 0; Entry < MaxNumGroups; Entry++)
+            // MaxNumTeams holds the largest team count of any group, so it sets the row count.
+            // Where there are columns it is forced to at least 1 so this loop runs once, because
+            // ColumnToAge and ColumnToGroup are filled only when Entry is 0. Both click and
+            // formatting handlers index those lists by column.
+            for(int Entry = 0; Entry < MaxNumTeams; Entry++)
                 {
                 Cell = 0;
                 for(int Age = 0; Age < Details[WhichDB].AgeGroups.Count() ; Age++)
@@ -495,10 +490,10 @@ namespace FootballRegister
                             // every row keeps one value per column.
                             if(Entry == 0)
                                 {
-                                RowHeader[Cell++] = "No Teams yet..";
+                                RowValues[Cell++] = "No Teams yet..";
                                 }
                             else
-                                RowHeader[Cell++] = " "; 
+                                RowValues[Cell++] = " "; 
                             continue;
                             }
                         string TeamEntry = Details[WhichDB].AgeGroups[Age].Groups[Group].Teams[Entry].Name;
@@ -509,24 +504,24 @@ namespace FootballRegister
                             int Diff = TodayAsDayOffset - Details[WhichDB].AgeGroups[Age].Groups[Group].Teams[Entry].DayEmailed;
                             TeamEntry += " (" + System.Convert.ToString(Diff) + " Days, ";
 
-                            int NumD = Details[WhichDB].AgeGroups[Age].Groups[Group].Teams[Entry].NumEmails;
-                            TeamEntry += System.Convert.ToString(NumD) + " Emails)";
+                            int NumEmails = Details[WhichDB].AgeGroups[Age].Groups[Group].Teams[Entry].NumEmails;
+                            TeamEntry += System.Convert.ToString(NumEmails) + " Emails)";
                             }
-                        RowHeader[Cell++] = TeamEntry;
+                        RowValues[Cell++] = TeamEntry;
                         }
                     }
-                DGrid.Rows.Add(RowHeader);
+                DGrid.Rows.Add(RowValues);
                 AddedRow = true;
                 }
 
-            if(!AddedRow && RowHead > 0)
+            if(!AddedRow && NumColumns > 0)
                 {
                 //Add one empty row just so it looks nice
-                for(int Entry = 0 ; Entry < RowHead ; Entry++)
+                for(int Entry = 0 ; Entry < NumColumns ; Entry++)
                     {
-                    RowHeader[Entry] = " ";
+                    RowValues[Entry] = " ";
                     }
-                DGrid.Rows.Add(RowHeader);
+                DGrid.Rows.Add(RowValues);
                 }
 
             DGrid.ClearSelection();
@@ -589,7 +584,6 @@ namespace FootballRegister
 
         void DGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
             {
-            DataGridView DGrid = new DataGridView();
             string DrawingName = ((DataGridView)sender).Name;
             int DrawIndex = -1;
 
@@ -624,13 +618,13 @@ namespace FootballRegister
                 return;
                 }
             System.Console.Write("Edit Team");
-            FootballRegister.Form1.TEAM CurrentEntry = Details[DrawIndex].AgeGroups[Age].Groups[Group].Teams[EntryToEdit];
+            TEAM CurrentEntry = Details[DrawIndex].AgeGroups[Age].Groups[Group].Teams[EntryToEdit];
 
             Color WhichColour = Color.White;
 
             // If confirmed but not Paid, then If Payment Received or Nothing Sent
             // else If confirmed and paid, then type of message & date decides how important it is
-            if((CurrentEntry.MessageState == FootballRegister.Form1.MESSAGE_STATE.RECEIVED_ENTRY)  || (CurrentEntry.MessageState == FootballRegister.Form1.MESSAGE_STATE.PAYMENT_RECEIVED))
+            if((CurrentEntry.MessageState == MESSAGE_STATE.RECEIVED_ENTRY)  || (CurrentEntry.MessageState == MESSAGE_STATE.PAYMENT_RECEIVED))
                 {
                 WhichColour = COLOURS[(int) COLOUR_INDEX.EMAIL_NEEDED];
                 e.CellStyle.ForeColor = Color.White;
@@ -687,51 +681,51 @@ namespace FootballRegister
 
             // ColID values mirror the read indexes in ShowDataInGrid. Column 0 is the Id and
             // column 1 the order, and neither is written here.
-            ListEntry.ColID         =  2;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.NAME;//column
             ListEntry.ValueString   =  Name;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  3;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.CONFIRMED;//column
             ListEntry.ValueString   =  System.Convert.ToString(Confirmed);//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  4;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.PAID;//column
             ListEntry.ValueString   =  System.Convert.ToString(Paid);//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  7;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.MANAGER_NAME;//column
             ListEntry.ValueString   =  Manager;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  8;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.MOBILE;//column
             ListEntry.ValueString   =  Mobile;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  9;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.EMAIL;//column
             ListEntry.ValueString   =  Email;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  10;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.ADDRESS;//column
             ListEntry.ValueString   =  Address;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  11;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.FANUMBER;//column
             ListEntry.ValueString   =  FANumber;//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  12;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.MESSAGE_STATUS;//column
             ListEntry.ValueString   =  System.Convert.ToString(MessageStatus);//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  13;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.DAY_ENTRY_RX;//column
             ListEntry.ValueString   =  System.Convert.ToString(DayEntryRX);//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  14;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.DAY_PROMPTED;//column
             ListEntry.ValueString   =  System.Convert.ToString(DayPrompted);//string
             TeamDetails.Add(ListEntry);
 
-            ListEntry.ColID         =  15;//column
+            ListEntry.ColID         =  (int) TalvoLix.TEAMS_DBID.NUM_PROMPTS;//column
             ListEntry.ValueString   =  System.Convert.ToString(NumPrompts);//string
             TeamDetails.Add(ListEntry);
 
@@ -827,7 +821,7 @@ namespace FootballRegister
             string Filter = "WHERE";
 
             // Column 0 is the row Id, so this deletes the single row with that Id.
-            Filter      = Details[WhichDB].Database.AddValueToDBQuery ( Filter , (TalvoLix.DBTABNUM) Table, 0, Id, TalvoLix.DB_COMPARE.EQUAL_TO, true);
+            Filter      = Details[WhichDB].Database.AddValueToDBQuery ( Filter , (TalvoLix.DBTABNUM) Table, (int) TalvoLix.TEAMS_DBID.ID, Id, TalvoLix.DB_COMPARE.EQUAL_TO, true);
             
             return Details[WhichDB].Database.DeleteDBEntries ( (TalvoLix.DBTABNUM) Table  , Filter );
             }
@@ -870,7 +864,6 @@ namespace FootballRegister
         public static void SendPacket(CONSTANTS cmd, string IpAddrString, int Port, int AgeGroup, int GroupWithinAge, RESULT_TYPE ResultType, int MatchIndex = 0, int HomeScore = 0, int AwayScore = 0)
             {
             Byte[] SendBuffer = new Byte[1500];
-            int SendPort = Port;
             int StructOffset = 0;
             IntPtr StructPtr;
             int CombinedSize=0;
@@ -915,7 +908,7 @@ namespace FootballRegister
             Marshal.StructureToPtr(Header, pinnedData.AddrOfPinnedObject(), true);
             pinnedData.Free();
             
-            DLinkgroupEP.Port  = SendPort;
+            DLinkgroupEP.Port  = Port;
             // Only CombinedSize bytes of the 1500-byte buffer go on the wire.
             DLinkudp.Send(SendBuffer, CombinedSize, DLinkgroupEP );
             }
@@ -996,9 +989,8 @@ namespace FootballRegister
         public static void ActuallySendResultNotificationSlaves(DELAYED_NOTIFICATION Notify)
             {
             string SendIpAddress = System.Configuration.ConfigurationManager.AppSettings["NotifyAddress"];
-            int WhichPort = TxPort;
-            
-            SendPacket(CONSTANTS.NOTIFY_RESULT_UPDATE, SendIpAddress, WhichPort, Notify.Age, Notify.Group, Notify.ResultType, Notify.MatchIndex, Notify.HomeScore, Notify.AwayScore);
+
+            SendPacket(CONSTANTS.NOTIFY_RESULT_UPDATE, SendIpAddress, TxPort, Notify.Age, Notify.Group, Notify.ResultType, Notify.MatchIndex, Notify.HomeScore, Notify.AwayScore);
             }
         //******
         private static int TxPort = 8000;           
@@ -1099,17 +1091,17 @@ namespace FootballRegister
                 {
                 return;
                 }
-            GCHandle Harry = GCHandle.Alloc(RxData, GCHandleType.Pinned);
-            FOOTBALL_HEADER Header = (FOOTBALL_HEADER) Marshal.PtrToStructure(Harry.AddrOfPinnedObject(), typeof(FOOTBALL_HEADER));
+            GCHandle pinnedData = GCHandle.Alloc(RxData, GCHandleType.Pinned);
+            FOOTBALL_HEADER Header = (FOOTBALL_HEADER) Marshal.PtrToStructure(pinnedData.AddrOfPinnedObject(), typeof(FOOTBALL_HEADER));
 
             StructOffset += Marshal.SizeOf(Header); 
 
             // Only packets carrying the marker value and version 1 are taken as ours.
             if(Header.Marker == CONSTANTS.FOOTBALL_MARKER_HEADER && Header.Version == 1)
                 {
-                CONSTANTS Pack = (CONSTANTS) Header.PackType;
+                CONSTANTS Pack = Header.PackType;
                 }
-            Harry.Free();
+            pinnedData.Free();
             }
 
         //*******
