@@ -19,20 +19,20 @@ namespace ObviLio
         private SQLiteConnection DBConn;
         /// <summary>
         /// Fixed slots: 0 is "main", 1 is "agegroups", 2 to 21 are the teams_ tables and 22 to 41
-        /// are the results_ tables. That makes 42 in all, and UpgradeDataBase walks exactly 0x2a
-        /// (42) entries.
+        /// are the results_ tables. That makes NUM_TABLES (42) in all, and UpgradeDataBase walks
+        /// every one.
         /// </summary>
-        public Table[] Tables = new Table[42];
+        public Table[] Tables = new Table[(int) TalvoLix.DBTABNUM.NUM_TABLES];
         public DateTime Jan1St1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         public void InitDBTableDetails()
         {
             this.Tables[0] = new Table();
             this.Tables[0].Name = "main";
-            this.Tables[0].ColsInUse = 15;
+            this.Tables[0].ColsInUse = (int) TalvoLix.MAIN_DBID.NUM_COLS;
             // Table() leaves every column Name null. UpgradeDataBase stops at the first Name equal
             // to "", so each unused slot must be set to "" and not left null.
-            for (int x = 0; x < 30; x++)
+            for (int x = 0; x < MAX_DB_COLUMNS; x++)
             {
                 this.Tables[0].Columns[x].Name = "";
             }
@@ -113,9 +113,9 @@ namespace ObviLio
             this.Tables[0].Columns[14].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
             this.Tables[1] = new Table();
             this.Tables[1].Name = "agegroups";
-            // 0x17 is 23 columns, slots 0 to 22.
-            this.Tables[1].ColsInUse = 0x17;
-            for (int x = 0; x < 30; x++)
+            // 23 columns, slots 0 to 22.
+            this.Tables[1].ColsInUse = (int) TalvoLix.AGEGROUPS_DBID.NUM_COLS;
+            for (int x = 0; x < MAX_DB_COLUMNS; x++)
             {
                 this.Tables[1].Columns[x].Name = "";
             }
@@ -199,56 +199,56 @@ namespace ObviLio
             this.Tables[1].Columns[15].DefaultValue = "0";
             this.Tables[1].Columns[15].Additional = "";
             this.Tables[1].Columns[15].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
-            this.Tables[1].Columns[0x10].Name = "eachway";
-            this.Tables[1].Columns[0x10].Type = "VARCHAR(20)";
-            this.Tables[1].Columns[0x10].DefaultValue = "0";
-            this.Tables[1].Columns[0x10].Additional = "";
-            this.Tables[1].Columns[0x10].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
-            this.Tables[1].Columns[0x11].Name = "playtwice";
-            this.Tables[1].Columns[0x11].Type = "INTEGER";
-            this.Tables[1].Columns[0x11].DefaultValue = "0";
-            this.Tables[1].Columns[0x11].Additional = "";
-            this.Tables[1].Columns[0x11].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
-            this.Tables[1].Columns[0x12].Name = "showinseq";
-            this.Tables[1].Columns[0x12].Type = "INTEGER";
-            this.Tables[1].Columns[0x12].DefaultValue = "0";
-            this.Tables[1].Columns[0x12].Additional = "";
-            this.Tables[1].Columns[0x12].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
-            this.Tables[1].Columns[0x13].Name = "korules";
-            this.Tables[1].Columns[0x13].Type = "VARCHAR(100)";
-            this.Tables[1].Columns[0x13].DefaultValue = "0";
-            this.Tables[1].Columns[0x13].Additional = "";
-            this.Tables[1].Columns[0x13].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
+            this.Tables[1].Columns[16].Name = "eachway";
+            this.Tables[1].Columns[16].Type = "VARCHAR(20)";
+            this.Tables[1].Columns[16].DefaultValue = "0";
+            this.Tables[1].Columns[16].Additional = "";
+            this.Tables[1].Columns[16].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
+            this.Tables[1].Columns[17].Name = "playtwice";
+            this.Tables[1].Columns[17].Type = "INTEGER";
+            this.Tables[1].Columns[17].DefaultValue = "0";
+            this.Tables[1].Columns[17].Additional = "";
+            this.Tables[1].Columns[17].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
+            this.Tables[1].Columns[18].Name = "showinseq";
+            this.Tables[1].Columns[18].Type = "INTEGER";
+            this.Tables[1].Columns[18].DefaultValue = "0";
+            this.Tables[1].Columns[18].Additional = "";
+            this.Tables[1].Columns[18].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
+            this.Tables[1].Columns[19].Name = "korules";
+            this.Tables[1].Columns[19].Type = "VARCHAR(100)";
+            this.Tables[1].Columns[19].DefaultValue = "0";
+            this.Tables[1].Columns[19].Additional = "";
+            this.Tables[1].Columns[19].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
             this.Tables[1].Columns[20].Name = "komatchlen";
             this.Tables[1].Columns[20].Type = "VARCHAR(20)";
             this.Tables[1].Columns[20].DefaultValue = "0";
             this.Tables[1].Columns[20].Additional = "";
             this.Tables[1].Columns[20].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
-            this.Tables[1].Columns[0x15].Name = "koeachway";
-            this.Tables[1].Columns[0x15].Type = "VARCHAR(20)";
-            this.Tables[1].Columns[0x15].DefaultValue = "0";
-            this.Tables[1].Columns[0x15].Additional = "";
-            this.Tables[1].Columns[0x15].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
-            this.Tables[1].Columns[0x16].Name = "riverice";
-            this.Tables[1].Columns[0x16].Type = "INTEGER";
-            this.Tables[1].Columns[0x16].DefaultValue = "0";
-            this.Tables[1].Columns[0x16].Additional = "";
-            this.Tables[1].Columns[0x16].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
+            this.Tables[1].Columns[21].Name = "koeachway";
+            this.Tables[1].Columns[21].Type = "VARCHAR(20)";
+            this.Tables[1].Columns[21].DefaultValue = "0";
+            this.Tables[1].Columns[21].Additional = "";
+            this.Tables[1].Columns[21].DataTypeEnum = TalvoLix.DBDATA_TYPES.STRING;
+            this.Tables[1].Columns[22].Name = "riverice";
+            this.Tables[1].Columns[22].Type = "INTEGER";
+            this.Tables[1].Columns[22].DefaultValue = "0";
+            this.Tables[1].Columns[22].Additional = "";
+            this.Tables[1].Columns[22].DataTypeEnum = TalvoLix.DBDATA_TYPES.INTEGER32;
             int loop = 0;
-            while (loop < 5)
+            while (loop < (int) TalvoLix.NUM_TABLES.MAX_AGES_PER_SESSION)
             {
                 int loop2 = 0;
-                while (loop2 < 4)
+                while (loop2 < (int) TalvoLix.NUM_TABLES.MAX_GROUPS_PER_AGE)
                 {
                     // teams_L_G goes to slot 2 + L*4 + G, with L 0 to 4 and G 0 to 3. For example,
                     // teams_1_2 is slot 8 and teams_4_3 is slot 21.
-                    int matcharraynum = 2 + ((loop * 4) + loop2);
+                    int matcharraynum = (int) TalvoLix.DBTABNUM.TEAMS_START + ((loop * (int) TalvoLix.NUM_TABLES.MAX_GROUPS_PER_AGE) + loop2);
                     string NewTeamTableName = "teams_" + Convert.ToString(loop) + "_" + Convert.ToString(loop2);
                     this.Tables[matcharraynum] = new Table();
                     this.Tables[matcharraynum].Name = NewTeamTableName;
-                    // 0x10 is 16 columns, slots 0 to 15.
-                    this.Tables[matcharraynum].ColsInUse = 0x10;
-                    for (int x = 0; x < 30; x++)
+                    // 16 columns, slots 0 to 15.
+                    this.Tables[matcharraynum].ColsInUse = (int) TalvoLix.TEAMS_DBID.NUM_COLS;
+                    for (int x = 0; x < MAX_DB_COLUMNS; x++)
                     {
                         this.Tables[matcharraynum].Columns[x].Name = "";
                     }
@@ -339,19 +339,19 @@ namespace ObviLio
                 loop++;
             }
             loop = 0;
-            while (loop < 5)
+            while (loop < (int) TalvoLix.NUM_TABLES.MAX_AGES_PER_SESSION)
             {
                 int loop2 = 0;
-                while (loop2 < 4)
+                while (loop2 < (int) TalvoLix.NUM_TABLES.MAX_GROUPS_PER_AGE)
                 {
                     // results_L_G goes to slot 22 + L*4 + G. For example, results_0_0 is slot 22
                     // and results_4_3 is slot 41.
-                    int matcharraynum = 0x16 + ((loop * 4) + loop2);
+                    int matcharraynum = (int) TalvoLix.DBTABNUM.RESULTS_START + ((loop * (int) TalvoLix.NUM_TABLES.MAX_GROUPS_PER_AGE) + loop2);
                     string NewMatchTableName = "results_" + Convert.ToString(loop) + "_" + Convert.ToString(loop2);
                     this.Tables[matcharraynum] = new Table();
                     this.Tables[matcharraynum].Name = NewMatchTableName;
-                    this.Tables[matcharraynum].ColsInUse = 13;
-                    for (int x = 0; x < 30; x++)
+                    this.Tables[matcharraynum].ColsInUse = (int) TalvoLix.RESULTS_DBID.NUM_COLS;
+                    for (int x = 0; x < MAX_DB_COLUMNS; x++)
                     {
                         this.Tables[matcharraynum].Columns[x].Name = "";
                     }
@@ -510,7 +510,7 @@ namespace ObviLio
         public TalvoLix.DBOPEN_STATUS ConnectDBUpgradeAndLoad(string SubDir, string FileName, bool LocalDB)
         {
             TalvoLix.DBOPEN_STATUS status = TalvoLix.DBOPEN_STATUS.UNKNOWN;
-            TalvoLix.DBOPEN_STATUS oPEN_STATUS2 = TalvoLix.DBOPEN_STATUS.UNKNOWN;
+            TalvoLix.DBOPEN_STATUS openstatus = TalvoLix.DBOPEN_STATUS.UNKNOWN;
             TalvoLix.DBOPEN_STATUS finalstatus = TalvoLix.DBOPEN_STATUS.UNKNOWN;
             // Splits on the platform's directory separator. "C:\data\t.s3db" gives DBSubdir
             // "C:\data\" and file name "t.s3db" on Windows, "/tmp/t.s3db" gives "/tmp/" elsewhere.
@@ -534,10 +534,10 @@ namespace ObviLio
             status = this.CheckCreateDatabase(LocalDB);
             if (status != TalvoLix.DBOPEN_STATUS.DB_CREATE_ERROR)
             {
-                oPEN_STATUS2 = this.ConnectToDatabase(LocalDB);
-                if (oPEN_STATUS2 == TalvoLix.DBOPEN_STATUS.DB_OPENED_OK)
+                openstatus = this.ConnectToDatabase(LocalDB);
+                if (openstatus == TalvoLix.DBOPEN_STATUS.DB_OPENED_OK)
                 {
-                    oPEN_STATUS2 = this.UpgradeDataBase(LocalDB);
+                    openstatus = this.UpgradeDataBase(LocalDB);
                     // This is set after ConnectToDatabase, because that method closes the
                     // connection through CloseConnectionToDataBase, which clears LoadedOK.
                     this.DBAccess.LoadedOK = true;
@@ -551,7 +551,7 @@ namespace ObviLio
             }
             else
             {
-                finalstatus = oPEN_STATUS2;
+                finalstatus = openstatus;
             }
             return finalstatus;
         }
@@ -562,13 +562,13 @@ namespace ObviLio
         /// </summary>
         public TalvoLix.DBOPEN_STATUS CheckCreateDatabase(bool LocalDB)
         {
-            TalvoLix.DBOPEN_STATUS dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
+            TalvoLix.DBOPEN_STATUS status = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
             string SubDir = this.DatabaseDirectoryPath();
             string FilePath = this.DatabaseFilePath();
             if (!LocalDB)
             {
-                dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
-                return dBOPEN_OK;
+                status = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
+                return status;
             }
             if (!Directory.Exists(SubDir))
             {
@@ -586,18 +586,18 @@ namespace ObviLio
             {
                 if (this.CreateDataBase(FilePath))
                 {
-                    dBOPEN_OK = TalvoLix.DBOPEN_STATUS.NEW_DB_CREATED;
+                    status = TalvoLix.DBOPEN_STATUS.NEW_DB_CREATED;
                 }
                 else
                 {
-                    dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_CREATE_ERROR;
+                    status = TalvoLix.DBOPEN_STATUS.DB_CREATE_ERROR;
                 }
             }
             else
             {
-                dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
+                status = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
             }
-            return dBOPEN_OK;
+            return status;
         }
 
         public string DatabaseDirectoryPath()
@@ -631,7 +631,7 @@ namespace ObviLio
         public TalvoLix.DBOPEN_STATUS ConnectToDatabase(bool LocalDB)
         {
             string connectionstring;
-            string Parameters = "Connection Timeout=" + Convert.ToString(30);
+            string Parameters = "Connection Timeout=" + Convert.ToString(DB_CONNECT_TIMEOUT);
             connectionstring = "Data Source=";
             connectionstring += this.DatabaseFilePath();
             connectionstring += ";Version=3;";
@@ -651,10 +651,9 @@ namespace ObviLio
                 {
                     this.DBConn = new SQLiteConnection(connectionstring, true);
                 }
-                // DefaultTimeout is in seconds and matches DB_COMMAND_TIMEOUT.
-                this.DBConn.DefaultTimeout = 30;
+                // DefaultTimeout is in seconds.
+                this.DBConn.DefaultTimeout = DB_COMMAND_TIMEOUT;
                 this.DBConn.Open();
-                string x = "DB Open Attempts:" + this.DBAccess.Attempts;
             }
             catch (SystemException e)
             {
@@ -703,10 +702,10 @@ namespace ObviLio
             string ColumnName;
             int entry;
             int x;
-            TalvoLix.DBOPEN_STATUS dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
+            TalvoLix.DBOPEN_STATUS status = TalvoLix.DBOPEN_STATUS.DB_OPENED_OK;
             if (!LocalDB)
             {
-                return dBOPEN_OK;
+                return status;
             }
             try
             {
@@ -717,14 +716,14 @@ namespace ObviLio
                 this.DBerror("DB Open Error" + e.ToString(), -1);
                 return TalvoLix.DBOPEN_STATUS.DB_OPEN_ERROR;
             }
-            for (entry = 0; entry < 0x2a; entry++)
+            for (entry = 0; entry < (int) TalvoLix.DBTABNUM.NUM_TABLES; entry++)
             {
                 // Example for agegroups: "CREATE TABLE IF NOT EXISTS agegroups(ID INTEGER DEFAULT
                 // 0 PRIMARY KEY AUTOINCREMENT,dbnum INTEGER DEFAULT 0 ..." with commas only
                 // between columns.
                 string Query = "CREATE TABLE IF NOT EXISTS " + this.Tables[entry].Name;
                 Query = Query + "(";
-                for (x = 0; x < 30; x++)
+                for (x = 0; x < MAX_DB_COLUMNS; x++)
                 {
                     string thisrowtocreate = "";
                     if (this.Tables[entry].Columns[x].Name == "")
@@ -751,7 +750,7 @@ namespace ObviLio
                 Query = Query + ")";
                 SQLiteCommand cmd = new SQLiteCommand(this.DBConn);
                 cmd.CommandText = Query;
-                cmd.CommandTimeout = 30;
+                cmd.CommandTimeout = DB_COMMAND_TIMEOUT;
                 try
                 {
                     cmd.ExecuteNonQuery();
@@ -762,13 +761,13 @@ namespace ObviLio
                     // table and the rest.
                     string errormsg = "Table " + this.Tables[entry].Name + " Create Error";
                     this.DBerror(errormsg, entry);
-                    dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_UPGRADE_ERROR;
+                    status = TalvoLix.DBOPEN_STATUS.DB_UPGRADE_ERROR;
                 }
                 // The schema is re-read after every CREATE so that a table made in this pass is
                 // also checked. Any column defined here but absent from the file is added with
                 // ALTER TABLE. This is how older files pick up new columns.
                 DataTable schema = this.DBConn.GetSchema("Columns");
-                for (x = 0; x < 30; x++)
+                for (x = 0; x < MAX_DB_COLUMNS; x++)
                 {
                     if (this.Tables[entry].Columns[x].Name == "")
                     {
@@ -797,19 +796,19 @@ namespace ObviLio
                         }
                         SQLiteCommand cmd2 = new SQLiteCommand(this.DBConn);
                         cmd2.CommandText = ColumnName;
-                        cmd2.CommandTimeout = 30;
+                        cmd2.CommandTimeout = DB_COMMAND_TIMEOUT;
                         try
                         {
                             cmd2.ExecuteNonQuery();
                             // The status ends up as whatever the most recent ALTER returned. A
                             // success here replaces an earlier DB_UPGRADE_ERROR.
-                            dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_UPGRADED_OK;
+                            status = TalvoLix.DBOPEN_STATUS.DB_UPGRADED_OK;
                         }
                         catch
                         {
                             string errormsg = "Table " + this.Tables[entry].Name + "Row " + this.Tables[entry].Columns[x].Name + "Add Err";
                             this.DBerror(errormsg, entry);
-                            dBOPEN_OK = TalvoLix.DBOPEN_STATUS.DB_UPGRADE_ERROR;
+                            status = TalvoLix.DBOPEN_STATUS.DB_UPGRADE_ERROR;
                         }
                     }
                 }
@@ -823,7 +822,7 @@ namespace ObviLio
                 this.DBerror("DB Close Error" + e.ToString(), -1);
                 return TalvoLix.DBOPEN_STATUS.DB_OPEN_ERROR;
             }
-            return dBOPEN_OK;
+            return status;
         }
 
         public bool InsertIntoDatabase(TalvoLix.DBTABNUM TableNum, List<TalvoLix.DBListEntry> AddEntry)
@@ -842,7 +841,7 @@ namespace ObviLio
             {
                 TalvoLix.DBListEntry entry;
                 entry = new TalvoLix.DBListEntry {
-                    ColID = 4,
+                    ColID = (int) TalvoLix.MAIN_DBID.TIMEADDED,
                     ValueString = Convert.ToString(NowTime)
                 };
                 AddEntry.Add(entry);
@@ -869,7 +868,7 @@ namespace ObviLio
             }
             Query = Query + ")";
             SQLiteCommand command = new SQLiteCommand(Query, this.DBConn);
-            command.CommandTimeout = 30;
+            command.CommandTimeout = DB_COMMAND_TIMEOUT;
             for (int loop = 0; loop < AddEntry.Count; loop++)
             {
                 ColID = AddEntry[loop].ColID;
@@ -919,7 +918,7 @@ namespace ObviLio
             {
                 TalvoLix.DBListEntry entry;
                 entry = new TalvoLix.DBListEntry {
-                    ColID = 12,
+                    ColID = (int) TalvoLix.MAIN_DBID.TIMEEDITED,
                     ValueString = Convert.ToString(NowTime)
                 };
                 AddEntry.Add(entry);
@@ -947,7 +946,7 @@ namespace ObviLio
                 Query = Query + Filter;
             }
             SQLiteCommand command = new SQLiteCommand(Query, this.DBConn);
-            command.CommandTimeout = 30;
+            command.CommandTimeout = DB_COMMAND_TIMEOUT;
             for (loop = 0; loop < AddEntry.Count; loop++)
             {
                 ColID = AddEntry[loop].ColID;
@@ -1002,15 +1001,15 @@ namespace ObviLio
                 {
                     // Column 4 is timeadded in main. In other tables position 4 is a different
                     // column, so time filters only make sense for main.
-                    TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, 4, (int) StartTime, TalvoLix.DB_COMPARE.GREATER_THAN_OR_EQUAL, true);
+                    TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, (int) TalvoLix.MAIN_DBID.TIMEADDED, (int) StartTime, TalvoLix.DB_COMPARE.GREATER_THAN_OR_EQUAL, true);
                     if (EndTime != 0)
                     {
-                        TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, 4, (int) EndTime, TalvoLix.DB_COMPARE.LESS_THAN_OR_EQUAL, false);
+                        TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, (int) TalvoLix.MAIN_DBID.TIMEADDED, (int) EndTime, TalvoLix.DB_COMPARE.LESS_THAN_OR_EQUAL, false);
                     }
                 }
                 else if (EndTime != 0)
                 {
-                    TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, 4, (int) EndTime, TalvoLix.DB_COMPARE.LESS_THAN_OR_EQUAL, true);
+                    TimeFilter = this.AddValueToDBQuery(TimeFilter, TableNum, (int) TalvoLix.MAIN_DBID.TIMEADDED, (int) EndTime, TalvoLix.DB_COMPARE.LESS_THAN_OR_EQUAL, true);
                 }
                 string Query = "SELECT * from " + TableName;
                 // Filter is added as raw SQL straight after the table name, so it has to start
@@ -1193,7 +1192,7 @@ namespace ObviLio
             // Whole seconds since 1970-01-01 UTC, with the fraction dropped. For example,
             // 1970-01-01 00:01:40.900 UTC gives 100. DateTime subtraction ignores Kind, so Time
             // must already be UTC or the result is shifted by the local offset.
-            return (uint) (((long) (Time - this.Jan1St1970).TotalMilliseconds) / 0x3e8L);
+            return (uint) (((long) (Time - this.Jan1St1970).TotalMilliseconds) / 1000L);
         }
 
         /// <summary>
@@ -1203,7 +1202,7 @@ namespace ObviLio
         public DateTime ConvertLibTimeToDateTime(uint LibTime)
         {
             DateTime converted = this.Jan1St1970;
-            converted = converted.AddSeconds((double) LibTime);
+            converted = converted.AddSeconds(LibTime);
             converted = converted.ToLocalTime();
             return converted;
         }
@@ -1282,8 +1281,7 @@ namespace ObviLio
             public Table()
             {
                 this.Name = "";
-                // 30 slots, the same as MAX_DB_COLUMNS and the 30 used in the loops.
-                this.Columns = new db.ColumnEntry[30];
+                this.Columns = new db.ColumnEntry[MAX_DB_COLUMNS];
             }
         }
     }
